@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves the object by raw axis input every frame.
+/// </summary>
+public class ScopeMover : MonoBehaviour
+{
+    Rigidbody rigidbody;
+    void Start()
+    {
+
+        rigidbody = GetComponent<Rigidbody>();
+
+    }
+
+    void Update()
+    {
+
+
+        float X = Input.GetAxis("Horizontal");
+        float y = Input.GetAxis("Vertical");
+
+        Vector3 movement = new Vector3(X, y);
+
+        // Not scaled by deltaTime, so speed depends on frame rate.
+        transform.Translate(X, y, 0);
+    }
+
+}
