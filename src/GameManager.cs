@@ -534,14 +534,14 @@ public class GameManager : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("isSoundon", 0) == 0)
         {
-            Sound.enabled = false;
-            Debug.Log("Sound Is Off");
+            Sound.enabled = true;
+            Debug.Log("Sound Is ON");
             PlayerPrefs.SetInt("isSoundon", 1);
         }
         else
         {
-            Sound.enabled = true;
-            Debug.Log("Sound Is ON");
+            Sound.enabled = false;
+            Debug.Log("Sound Is Off");
             PlayerPrefs.SetInt("isSoundon", 0);
         }
     }

@@ -157,8 +157,8 @@ public class Homescreenmanager : MonoBehaviour
     void soundUIDisplay()
     {
 
-        // Missing key counts as sound on here, while GameManager treats a missing key as 0.
-        if (PlayerPrefs.GetInt("isSoundon", 1) == 1)
+        toggle = PlayerPrefs.GetInt("isSoundon", 0) == 1;
+        if (toggle)
         {
             Soundbutton.sprite = soundon;
         }
@@ -171,7 +171,6 @@ public class Homescreenmanager : MonoBehaviour
     public void Sound()
     {
 
-        // toggle starts true whatever was saved, so the first press always saves sound off.
         toggle = !toggle;
 
         if (toggle)

@@ -7,8 +7,7 @@ public class RandomAnimation : MonoBehaviour
     void Start()
     {
         animator = GetComponent<Animator>();
-        // The exclusive upper bound maxanimclip-1 gives values 0 to maxanimclip-2.
-        int i=Random.Range(0,maxanimclip-1);
+        int i=Random.Range(0,maxanimclip);
         animator.SetInteger("animState", i);
     }
 
