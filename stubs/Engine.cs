@@ -170,7 +170,7 @@ namespace UnityEngine
             loading = false;
             foreach (var go in objects.Where(o => o.transform.parent == null).ToList())
                 Wake(go);
-            Live();
+            Live(); // Start too, so that the scene shows as loaded before its first frame
         }
 
         /// <summary>Runs a frame: Start where due, then the player's input (as Unity's event system does), then Update.</summary>
