@@ -12,6 +12,7 @@ public class Customgun : MonoBehaviour
     private string targate_name = "pineapple";
     private int MaxAmmoForReload = 6;
     private bool isFiring = true;
+    private bool isReloading;
 
     [HideInInspector] private float betwwen_two_shoot_time = 0.3f;
     [HideInInspector] private float ReloadTime = 1.5f; 
@@ -80,8 +81,8 @@ public class Customgun : MonoBehaviour
         }
 
         // Checked every frame, so a reload also starts after the limit is reached without another
-        // press of Shoot.
-        if (Reload_count >= MaxAmmoForReload)
+        // press of Shoot, but only when none is running.
+        if (Reload_count >= MaxAmmoForReload && !isReloading)
         {
             StartCoroutine(reloadGun());
         }
@@ -102,7 +103,7 @@ public class Customgun : MonoBehaviour
             }
             // Checked after firing, so the shot that hits the limit starts the reload at once.
             // With MaxAmmoForReload 6, the sixth shot does.
-            if (Reload_count >= MaxAmmoForReload)
+            if (Reload_count >= MaxAmmoForReload && !isReloading)
             {
                 // Sound plays only when "isSoundon" is 1. An unset key reads as 0, which means
                 // muted.
@@ -127,10 +128,12 @@ public class Customgun : MonoBehaviour
 
     IEnumerator reloadGun()
     {
+        isReloading = true;
         isFiring = false;
         yield return new WaitForSeconds(ReloadTime);
         Reload_count = 0;
         isFiring = true;
+        isReloading = false;
     }
 
     void fireBullate()

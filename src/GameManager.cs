@@ -392,9 +392,9 @@ public class GameManager : MonoBehaviour
 
 
             timeLeft -= Time.deltaTime;
-            // With 125.4 s left: minutes 2, seconds 5.4, shown as "02:05".
+            // With 125.4 s left: minutes 2, seconds 5, shown as "02:05".
             minutes = Mathf.Floor(timeLeft / 60);
-            seconds = timeLeft % 60;
+            seconds = Mathf.Floor(timeLeft % 60);
         }
         else if (timeLeft <= 0)
         {

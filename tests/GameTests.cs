@@ -132,7 +132,7 @@ public class Jobs : Run
         Assert.Contains("target Pineapple at (98, 0, 10)", screen);
         Assert.Contains("target Pineapple at (102, 0, 10)", screen);
         Assert.Contains("Targets: 04 (white)\n  Bullets: 05 (white)", screen);
-        Assert.Contains("Timer: 00:29 (green)", screen);
+        Assert.Contains("Timer: 00:28 (green)", screen);
     }
 
     [Fact]
@@ -155,10 +155,10 @@ public class Jobs : Run
     public void TimerCountsDownInColoursAndPauses()
     {
         var start = Play(2, "click GameManager.gameStart\nwait 1\nclick GameManager.PauseGameornot 0\nwait 2\nshow");
-        Assert.Contains("Timer: 00:29 (green)", start);
+        Assert.Contains("Timer: 00:28 (green)", start);
         Assert.Contains("TimerCircle fill 0.96", start);
-        Assert.Contains("Timer: 00:21 (yellow)", Then("click GameManager.PauseGameornot 1\nwait 8\nshow"));
-        Assert.Contains("Timer: 00:06 (red)", Then("wait 15\nshow"));
+        Assert.Contains("Timer: 00:20 (yellow)", Then("click GameManager.PauseGameornot 1\nwait 8\nshow"));
+        Assert.Contains("Timer: 00:05 (red)", Then("wait 15\nshow"));
     }
 
     [Fact]
@@ -265,6 +265,8 @@ public class Rules : Run
         Then("wait 1.2\nkey F");
         Assert.Equal("2", Find("Bullets").GetComponent<Text>().text);
         Then("wait 0.4\nkey F");
+        Assert.Equal("1", Find("Bullets").GetComponent<Text>().text);
+        Then("wait 0.1\nkey F");
         Assert.Equal("1", Find("Bullets").GetComponent<Text>().text);
     }
 
