@@ -24,7 +24,7 @@ public class Customgun : MonoBehaviour
     [SerializeField] GameObject[] Guns;
     private int CurrentSelectedGun;
 
-    private Animation animation0;
+    private Animation animation;
     private GameObject currentgun;
 
     private int currentAmmo;
@@ -56,7 +56,7 @@ public class Customgun : MonoBehaviour
         // The muzzle particle effect must be the selected gun's first child.
         impect_effect = Guns[CurrentSelectedGun].transform.GetChild(0).GetComponent<ParticleSystem>();
         Guns[CurrentSelectedGun].SetActive(true);
-        animation0 = Guns[CurrentSelectedGun].gameObject.GetComponent<Animation>();
+        animation = Guns[CurrentSelectedGun].gameObject.GetComponent<Animation>();
         ReloadTime = A_ReloadTime[CurrentSelectedGun];
         betwwen_two_shoot_time = A_betwwen_two_shoot_time[CurrentSelectedGun];
         MaxAmmoForReload = A_MaxAmmoForReload[CurrentSelectedGun];
@@ -75,9 +75,9 @@ public class Customgun : MonoBehaviour
         }
 
         // Gun 0 is never switched back to Idle here.
-        if (!animation0.IsPlaying("Shoot") && !animation0.IsPlaying("Reload") && CurrentSelectedGun != 0)
+        if (!animation.IsPlaying("Shoot") && !animation.IsPlaying("Reload") && CurrentSelectedGun != 0)
         {
-            animation0.Play("Idle");
+            animation.Play("Idle");
         }
 
         // Checked every frame, so a reload also starts after the limit is reached without another
@@ -86,20 +86,16 @@ public class Customgun : MonoBehaviour
         {
             StartCoroutine(reloadGun());
         }
-        else { }
     }
     public void Shoot()
     {
         if (isFiring)
         {
             // A shot is refused while the Reload clip plays, even when isFiring is true.
-            if (GameManager._instance.bullatecount > 0 && (!animation0.IsPlaying("Reload")))
+            if (GameManager._instance.bullatecount > 0 && (!animation.IsPlaying("Reload")))
             {
                 fireBullate();
                 StartCoroutine(gapBetweenTwoShoot());
-            }
-            else
-            {
             }
             // Checked after firing, so the shot that hits the limit starts the reload at once.
             // With MaxAmmoForReload 6, the sixth shot does.
@@ -111,10 +107,9 @@ public class Customgun : MonoBehaviour
                 {
                     reloadSound.Play();
                 }
-                animation0.Play("Reload");
+                animation.Play("Reload");
                 StartCoroutine(reloadGun());
             }
-            else { }
         }
     }
 
@@ -139,7 +134,7 @@ public class Customgun : MonoBehaviour
     void fireBullate()
     {
         impect_effect.Play();
-        animation0.Play("Shoot");
+        animation.Play("Shoot");
         if (PlayerPrefs.GetInt("isSoundon", 0) == 1)
         {
             audioSource.Play();
