@@ -20,8 +20,6 @@ public class ScopeMover : MonoBehaviour
         float X = Input.GetAxis("Horizontal");
         float y = Input.GetAxis("Vertical");
 
-        Vector3 movement = new Vector3(X, y);
-
         // Not scaled by deltaTime, so speed depends on frame rate.
         transform.Translate(X, y, 0);
     }
